@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RatePage : MonoBehaviour
+{
+    public static RatePage ptr;
+
+    void Awake()
+    {
+        ptr = this;
+    }
+}

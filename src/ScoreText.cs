@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScoreText : MonoBehaviour
+{
+    public static ScoreText ptr;
+
+    void Awake()
+    {
+        ptr = this;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ThemeTileSet : MonoBehaviour
+{
+    public GameObject[] tilesSet;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TriangleBurst : MonoBehaviour
+{
+    public static TriangleBurst ptr;
+
+    void Awake()
+    {
+        ptr = this;
+    }
+}

@@ -348,8 +348,8 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Swaps one of four fixed index pairs, chosen at random, in currentTiles, currentPattern and,
-    /// if filled, playerSequencePattern. The swaps stay in step so positions keep lining up. The
-    /// lists need at least 4 entries.
+    /// if it holds four entries or more, playerSequencePattern. The swaps stay in step so positions
+    /// keep lining up. currentTiles and currentPattern need at least 4 entries.
     /// </summary>
     private void FlipItems()
     {
@@ -395,7 +395,7 @@ public class GameController : MonoBehaviour
         currentPattern[tile1Index] = currentPattern[tile2Index];
         currentPattern[tile2Index] = tempVal;
 
-        if (playerSequencePattern.Count > 0)
+        if (playerSequencePattern.Count > 3)
         {
             tempVal = playerSequencePattern[tile1Index];
             playerSequencePattern[tile1Index] = playerSequencePattern[tile2Index];
@@ -1192,6 +1192,7 @@ public class GameController : MonoBehaviour
             Timer.ptr.EndClock();
             ManipulateArray();
             playerSequenceCount = 0;
+            isSixTileSequence = false;
             currentPattern.Clear();
             playerSequencePattern.Clear();
 

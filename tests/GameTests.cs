@@ -1,0 +1,253 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test builds the host's scene and plays it through the host's commands.
+public class GameTests
+{
+    private StringWriter output = new StringWriter();
+
+    private GameController Game
+    {
+        get { return GameController.ptr; }
+    }
+
+    public GameTests()
+    {
+        ZPlayerPrefs.folder = Directory.CreateTempSubdirectory().FullName;
+        Console.SetOut(output);
+        UnityEngine.Random.InitState(1);
+    }
+
+    private void Command(string lines)
+    {
+        Host.Run(new StringReader(lines));
+    }
+
+    private int Count(string text, string part)
+    {
+        return Regex.Matches(text, Regex.Escape(part)).Count;
+    }
+
+    // Runs frames until the answer time of the next round is open.
+    private void WaitForInput()
+    {
+        for (int i = 0; i < 5000 && !(Game.inputEnabled && !Timer.ptr.killTimerSlider && Game.playerSequenceCount == 0); i++)
+        {
+            Engine.Frame();
+        }
+        Assert.True(Game.inputEnabled);
+    }
+
+    private void Answer()
+    {
+        foreach (int id in Game.currentPattern.ToList())
+        {
+            Host.Tap(id);
+        }
+    }
+
+    // Plays one round right and returns what it printed.
+    private string PlayRound()
+    {
+        int mark = output.ToString().Length;
+        WaitForInput();
+        Answer();
+        return output.ToString().Substring(mark);
+    }
+
+    private void LoseGame()
+    {
+        Command("play");
+        for (int life = 0; life < 3; life++)
+        {
+            WaitForInput();
+            Host.Wait(Game.waitTime + 0.1f);
+        }
+        Host.Wait(15f);
+    }
+
+    [Fact]
+    public void Start_PlacesTheSavedThemesTilesAtTheFourLocationsAndSignsIn()
+    {
+        File.WriteAllText(Path.Combine(ZPlayerPrefs.folder, "prefs.txt"), "FourTilesCurrentThemeIndex=1\n");
+        Host.BuildScene(false);
+
+        Assert.All(Game.currentTiles, tile => Assert.StartsWith("Theme1Tile", tile.name));
+        Assert.All(Game.locationSet, spot => Assert.Single(Game.currentTiles, tile => tile.transform.localPosition == spot));
+        Assert.Contains("GooglePlay: sign in", output.ToString());
+    }
+
+    [Fact]
+    public void Play_LightsThePatternWithItsSoundsAndOpensTheAnswerTime()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        WaitForInput();
+
+        string text = output.ToString();
+        Assert.Equal(4, Game.currentPattern.Count);
+        Assert.Equal(4, Count(text, ": Light"));
+        Assert.Equal(4, Count(text, "sound Set0/Tile"));
+        foreach (string part in new[] { "Menu: PopIn", "MainCamera: In", "TitleText: Out", "sound StartGame", "Meter: RotateIn", "answer within 5s" })
+        {
+            Assert.Contains(part, text);
+        }
+    }
+
+    [Fact]
+    public void RightAnswer_ScoresAndRaisesDifficultyAndShrinksTheGapAtAListedScore()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        WaitForInput();
+        ScoreManager.ptr.score = 19;
+        Game.difficulty = 3;
+        Answer();
+
+        string text = output.ToString();
+        Assert.Equal(20, ScoreManager.ptr.score);
+        Assert.Equal(4, Game.difficulty);
+        Assert.Equal(1, Game.seqGapIndex);
+        Assert.Equal(1, ComboManager.ptr.comboCounter);
+        foreach (string part in new[] { "ScoreText: score 20", "GreenParticles on", "sound CorrectSeq", "MainCamera: WinZoom" })
+        {
+            Assert.Contains(part, text);
+        }
+        Assert.Empty(Game.playerSequencePattern);
+    }
+
+    [Fact]
+    public void WrongAnswer_CostsALifeAndTheGameGoesOn_ATapBeforeInputIsIgnored()
+    {
+        Host.BuildScene(false);
+        Command("play\ntap 0");
+        Assert.Empty(Game.playerSequencePattern);
+
+        WaitForInput();
+        ComboManager.ptr.comboCounter = 2;
+        foreach (int id in Game.currentPattern.ToList())
+        {
+            Host.Tap((id + 1) % 4);
+        }
+
+        string text = output.ToString();
+        Assert.Equal(2, LivesManager.ptr.lives);
+        Assert.Equal(0, ComboManager.ptr.comboCounter);
+        foreach (string part in new[] { "LivesText: lives 2", "RedRect: Flash", "CameraRotator: Wobble", "sound WrongSeq", "ComboBar: combo 0/5" })
+        {
+            Assert.Contains(part, text);
+        }
+        WaitForInput();
+    }
+
+    [Fact]
+    public void Timeout_CostsALifeAndTheGameGoesOnAfterAPartialAnswer()
+    {
+        // With this seed the tiles are reordered by a pair swap after a one-tap answer.
+        UnityEngine.Random.InitState(2);
+        Host.BuildScene(false);
+        Command("play");
+        for (int round = 0; round < 2; round++)
+        {
+            WaitForInput();
+            Host.Tap(Game.currentPattern[0]);
+            Host.Wait(Game.waitTime + 0.1f);
+        }
+
+        Assert.Equal(1, LivesManager.ptr.lives);
+        Assert.Contains("TimerSlider: time up", output.ToString());
+        WaitForInput();
+    }
+
+    [Fact]
+    public void GameOver_ShowsPostsAndSavesTheNewBestThenPlayStartsAFreshGame()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        PlayRound();
+        for (int life = 0; life < 3; life++)
+        {
+            WaitForInput();
+            Host.Wait(Game.waitTime + 0.1f);
+        }
+        Host.Wait(15f);
+
+        string text = output.ToString();
+        foreach (string part in new[] { "HighScoreText: new best 1", "GooglePlay: post score 1 to leaderboard Main", "sound GameOver", "GameOverText: Appear", "TitleText: In", "Menu: PopOut" })
+        {
+            Assert.Contains(part, text);
+        }
+
+        Command("play");
+        Assert.Equal(1, ScoreManager.ptr.storedScore);
+        Assert.Equal(0, ScoreManager.ptr.score);
+        Assert.Equal(3, LivesManager.ptr.lives);
+        WaitForInput();
+
+        Host.BuildScene(false);
+        Command("play");
+        Assert.Equal(1, ScoreManager.ptr.storedScore);
+    }
+
+    [Fact]
+    public void GameOver_ShowsAnAdFromTheThirdGameAndTheRatePageInAGameWithoutAd()
+    {
+        Host.BuildScene(false);
+        int[] adsAfterGame = { 0, 0, 1, 1, 2, 2 };
+        foreach (int ads in adsAfterGame)
+        {
+            Assert.DoesNotContain("RatePage on", output.ToString());
+            LoseGame();
+            Assert.Equal(ads, Count(output.ToString(), "rewarded ad shown"));
+        }
+        Assert.Contains("RatePage on", output.ToString());
+    }
+
+    [Fact]
+    public void SixTileRound_NeedsSixTaps_ATimeoutThereLeavesTheNextRoundAtFour()
+    {
+        Host.BuildScene(true);
+        Command("play");
+        Game.difficulty = 20;
+        int sixTileRounds = 0;
+        for (int round = 0; round < 20 && sixTileRounds < 2; round++)
+        {
+            WaitForInput();
+            if (Game.currentPattern.Count == 6)
+            {
+                sixTileRounds++;
+                int score = ScoreManager.ptr.score;
+                foreach (int id in Game.currentPattern.Take(4).ToList())
+                {
+                    Host.Tap(id);
+                }
+                Assert.Equal(4, Game.playerSequenceCount);
+                Assert.Equal(score, ScoreManager.ptr.score);
+                if (sixTileRounds == 2)
+                {
+                    Host.Wait(Game.waitTime + 0.1f);
+                    break;
+                }
+                Host.Tap(Game.currentPattern[4]);
+                Host.Tap(Game.currentPattern[5]);
+                Assert.Equal(score + 1, ScoreManager.ptr.score);
+            }
+            else
+            {
+                Answer();
+            }
+        }
+        Assert.Equal(2, sixTileRounds);
+
+        Game.difficulty = 0;
+        int scoreBefore = ScoreManager.ptr.score;
+        PlayRound();
+        Assert.Equal(scoreBefore + 1, ScoreManager.ptr.score);
+    }
+}

@@ -61,13 +61,17 @@ public class GameTests
         return output.ToString().Substring(mark);
     }
 
+    // Loses the game by wrong answers.
     private void LoseGame()
     {
         Command("play");
         for (int life = 0; life < 3; life++)
         {
             WaitForInput();
-            Host.Wait(Game.waitTime + 0.1f);
+            foreach (int id in Game.currentPattern.ToList())
+            {
+                Host.Tap((id + 1) % 4);
+            }
         }
         Host.Wait(15f);
     }
@@ -249,5 +253,132 @@ public class GameTests
         int scoreBefore = ScoreManager.ptr.score;
         PlayRound();
         Assert.Equal(scoreBefore + 1, ScoreManager.ptr.score);
+    }
+
+    [Fact]
+    public void PlatformSpin_StepsThroughTheCameraStatesAndChangesTheColour()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        Game.difficulty = 6;
+        Game.exchangePlatesStartDifficulty = 99;
+        for (int round = 0; round < 20 && Count(output.ToString(), "sound PlatformSpin") < 4; round++)
+        {
+            PlayRound();
+        }
+
+        string text = output.ToString();
+        string[] states = Regex.Matches(text, @"Platform: (GoToState\d) = True").Select(match => match.Groups[1].Value).ToArray();
+        Assert.Equal(new[] { "GoToState1", "GoToState2", "GoToState1" }, states.Take(3));
+        Assert.NotEqual("GoToState1", states[3]);
+        Assert.Equal(4, Count(text, "Environment: ChangeColor"));
+    }
+
+    [Fact]
+    public void PlateExchange_SwapsTwoPlates_FromDifficultyTenAlsoWithoutADrawnChallenge()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        Game.difficulty = 10;
+        Game.exchangePlatesStartDifficulty = 99;
+        for (int round = 0; round < 6; round++)
+        {
+            int mark = output.ToString().Length;
+            Vector3[] before = Host.tiles.Select(tile => tile.transform.parent.localPosition).ToArray();
+            WaitForInput();
+            Host.Wait(1f);
+            string text = output.ToString().Substring(mark);
+            if (!text.Contains("sound PlatformSpin"))
+            {
+                foreach (string part in new[] { "sound TileRise", "sound TileTraverse", "CameraRotator: Quake", "Dust1 on", "Dust2 on", "sound TileLand" })
+                {
+                    Assert.Contains(part, text);
+                }
+                Vector3[] after = Host.tiles.Select(tile => tile.transform.parent.localPosition).ToArray();
+                int[] moved = Enumerable.Range(0, 4).Where(i => after[i] != before[i]).ToArray();
+                Assert.Equal(2, moved.Length);
+                Assert.Equal(before[moved[0]], after[moved[1]]);
+                Assert.Equal(before[moved[1]], after[moved[0]]);
+            }
+            Answer();
+        }
+        Assert.Contains("sound TileLand", output.ToString());
+    }
+
+    [Fact]
+    public void Fever_ComesWithTheCombo_SpinsEveryRound_GivesABonusForTwoChallenges_EndsOnAWrongAnswer()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        for (int round = 0; round < 5; round++)
+        {
+            PlayRound();
+        }
+        Assert.True(ComboManager.ptr.isFeverMode);
+
+        Game.difficulty = 20;
+        string text = "";
+        for (int round = 0; round < 10 && !text.Contains("sound Combo"); round++)
+        {
+            int score = ScoreManager.ptr.score;
+            text = PlayRound();
+            Assert.Contains("sound PlatformSpin", text);
+            Assert.Equal(text.Contains("sound Combo") ? score + 3 : score + 1, ScoreManager.ptr.score);
+        }
+        foreach (string part in new[] { "EncourageText: Push", "ComboText: Show1", "VertLines on", "sound Combo" })
+        {
+            Assert.Contains(part, text);
+        }
+
+        WaitForInput();
+        foreach (int id in Game.currentPattern.ToList())
+        {
+            Host.Tap((id + 1) % 4);
+        }
+        Assert.False(ComboManager.ptr.isFeverMode);
+    }
+
+    [Fact]
+    public void ZenMode_NeitherSpinsNorExchangesPlates()
+    {
+        Host.BuildScene(true);
+        Command("play");
+        Game.difficulty = 20;
+        ComboManager.ptr.isFeverMode = true;
+        for (int round = 0; round < 3; round++)
+        {
+            PlayRound();
+        }
+
+        Assert.Equal(3, ScoreManager.ptr.score);
+        Assert.DoesNotContain("PlatformSpin", output.ToString());
+        Assert.DoesNotContain("TileRise", output.ToString());
+    }
+
+    [Fact]
+    public void Achievements_AsGameControllerAsksForThem()
+    {
+        Host.BuildScene(false);
+        Command("play");
+        string all = "";
+        for (int round = 0; round < 40 && !(all.Contains("First Dual") && all.Contains("First Trio")); round++)
+        {
+            Game.difficulty = 9;
+            string text = PlayRound();
+            int challenges = (Count(text, ": Light") == 12 ? 1 : 0) + (text.Contains("PlatformSpin") ? 1 : 0) + (text.Contains("TileRise") ? 1 : 0);
+            Assert.Equal(challenges == 2, text.Contains("First Dual"));
+            Assert.Equal(challenges == 3, text.Contains("First Trio"));
+            all += text;
+        }
+        Assert.Contains("First Dual", all);
+        Assert.Contains("First Trio", all);
+
+        ScoreManager.ptr.score = 99;
+        string hundred = PlayRound();
+        Assert.Contains("unlock achievement 100 Points", hundred);
+        Assert.Contains("unlock achievement Invincible", hundred);
+        Assert.DoesNotContain("Near Death", hundred);
+        LivesManager.ptr.lives = 1;
+        Assert.Contains("unlock achievement Near Death", PlayRound());
     }
 }

@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test builds the host's scene and plays it through the host's commands.
-public class GameTests
+public class GameTests : IDisposable
 {
     private StringWriter output = new StringWriter();
 
@@ -22,6 +22,11 @@ public class GameTests
         ZPlayerPrefs.folder = Directory.CreateTempSubdirectory().FullName;
         Console.SetOut(output);
         UnityEngine.Random.InitState(1);
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(ZPlayerPrefs.folder, true);
     }
 
     private void Command(string lines)

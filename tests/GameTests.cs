@@ -42,11 +42,16 @@ public class GameTests : IDisposable
     // Runs frames until the answer time of the next round is open.
     private void WaitForInput()
     {
-        for (int i = 0; i < 5000 && !(Game.inputEnabled && !Timer.ptr.killTimerSlider && Game.playerSequenceCount == 0); i++)
+        for (int i = 0; i < 5000 && !InputOpen(); i++)
         {
             Engine.Frame();
         }
-        Assert.True(Game.inputEnabled);
+        Assert.True(InputOpen());
+    }
+
+    private bool InputOpen()
+    {
+        return Game.inputEnabled && !Timer.ptr.killTimerSlider && Game.playerSequenceCount == 0;
     }
 
     private void Answer()

@@ -62,6 +62,22 @@ public class GameTests : IDisposable
         }
     }
 
+    private void AnswerWrong()
+    {
+        foreach (int id in Game.currentPattern.ToList())
+        {
+            Host.Tap((id + 1) % 4);
+        }
+    }
+
+    private void AssertPrinted(string text, params string[] parts)
+    {
+        foreach (string part in parts)
+        {
+            Assert.Contains(part, text);
+        }
+    }
+
     // Plays one round right and returns what it printed.
     private string PlayRound()
     {
@@ -78,10 +94,7 @@ public class GameTests : IDisposable
         for (int life = 0; life < 3; life++)
         {
             WaitForInput();
-            foreach (int id in Game.currentPattern.ToList())
-            {
-                Host.Tap((id + 1) % 4);
-            }
+            AnswerWrong();
         }
         Host.Wait(15f);
     }
@@ -108,10 +121,7 @@ public class GameTests : IDisposable
         Assert.Equal(4, Game.currentPattern.Count);
         Assert.Equal(4, Count(text, ": Light"));
         Assert.Equal(4, Count(text, "sound Set0/Tile"));
-        foreach (string part in new[] { "Menu: PopIn", "MainCamera: In", "TitleText: Out", "sound StartGame", "Meter: RotateIn", "answer within 5s" })
-        {
-            Assert.Contains(part, text);
-        }
+        AssertPrinted(text, "Menu: PopIn", "MainCamera: In", "TitleText: Out", "sound StartGame", "Meter: RotateIn", "answer within 5s");
     }
 
     [Fact]
@@ -129,10 +139,7 @@ public class GameTests : IDisposable
         Assert.Equal(4, Game.difficulty);
         Assert.Equal(1, Game.seqGapIndex);
         Assert.Equal(1, ComboManager.ptr.comboCounter);
-        foreach (string part in new[] { "ScoreText: score 20", "GreenParticles on", "sound CorrectSeq", "MainCamera: WinZoom" })
-        {
-            Assert.Contains(part, text);
-        }
+        AssertPrinted(text, "ScoreText: score 20", "GreenParticles on", "sound CorrectSeq", "MainCamera: WinZoom");
         Assert.Empty(Game.playerSequencePattern);
     }
 
@@ -145,18 +152,12 @@ public class GameTests : IDisposable
 
         WaitForInput();
         ComboManager.ptr.comboCounter = 2;
-        foreach (int id in Game.currentPattern.ToList())
-        {
-            Host.Tap((id + 1) % 4);
-        }
+        AnswerWrong();
 
         string text = output.ToString();
         Assert.Equal(2, LivesManager.ptr.lives);
         Assert.Equal(0, ComboManager.ptr.comboCounter);
-        foreach (string part in new[] { "LivesText: lives 2", "RedRect: Flash", "CameraRotator: Wobble", "sound WrongSeq", "ComboBar: combo 0/5" })
-        {
-            Assert.Contains(part, text);
-        }
+        AssertPrinted(text, "LivesText: lives 2", "RedRect: Flash", "CameraRotator: Wobble", "sound WrongSeq", "ComboBar: combo 0/5");
         WaitForInput();
     }
 
@@ -193,10 +194,7 @@ public class GameTests : IDisposable
         Host.Wait(15f);
 
         string text = output.ToString();
-        foreach (string part in new[] { "HighScoreText: new best 1", "GooglePlay: post score 1 to leaderboard Main", "sound GameOver", "GameOverText: Appear", "TitleText: In", "Menu: PopOut" })
-        {
-            Assert.Contains(part, text);
-        }
+        AssertPrinted(text, "HighScoreText: new best 1", "GooglePlay: post score 1 to leaderboard Main", "sound GameOver", "GameOverText: Appear", "TitleText: In", "Menu: PopOut");
 
         Command("play");
         Assert.Equal(1, ScoreManager.ptr.storedScore);
@@ -300,10 +298,7 @@ public class GameTests : IDisposable
             string text = output.ToString().Substring(mark);
             if (!text.Contains("sound PlatformSpin"))
             {
-                foreach (string part in new[] { "sound TileRise", "sound TileTraverse", "CameraRotator: Quake", "Dust1 on", "Dust2 on", "sound TileLand" })
-                {
-                    Assert.Contains(part, text);
-                }
+                AssertPrinted(text, "sound TileRise", "sound TileTraverse", "CameraRotator: Quake", "Dust1 on", "Dust2 on", "sound TileLand");
                 Vector3[] after = Host.tiles.Select(tile => tile.transform.parent.localPosition).ToArray();
                 int[] moved = Enumerable.Range(0, 4).Where(i => after[i] != before[i]).ToArray();
                 Assert.Equal(2, moved.Length);
@@ -335,16 +330,10 @@ public class GameTests : IDisposable
             Assert.Contains("sound PlatformSpin", text);
             Assert.Equal(text.Contains("sound Combo") ? score + 3 : score + 1, ScoreManager.ptr.score);
         }
-        foreach (string part in new[] { "EncourageText: Push", "ComboText: Show1", "VertLines on", "sound Combo" })
-        {
-            Assert.Contains(part, text);
-        }
+        AssertPrinted(text, "EncourageText: Push", "ComboText: Show1", "VertLines on", "sound Combo");
 
         WaitForInput();
-        foreach (int id in Game.currentPattern.ToList())
-        {
-            Host.Tap((id + 1) % 4);
-        }
+        AnswerWrong();
         Assert.False(ComboManager.ptr.isFeverMode);
     }
 

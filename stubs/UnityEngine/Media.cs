@@ -41,16 +41,9 @@ namespace UnityEngine.UI
 {
     public class Text : Component
     {
-        private string shown;
-
         public string text
         {
-            get { return shown; }
-            set
-            {
-                shown = value;
-                Engine.Log(gameObject.name + ": " + value);
-            }
+            set { Engine.Log(gameObject.name + ": " + value); }
         }
     }
 }

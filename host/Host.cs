@@ -145,7 +145,7 @@ public static class Host
         TileLandDustScript dust = Make<TileLandDustScript>("Dust");
         new GameObject("Dust1").transform.parent = dust.transform;
         new GameObject("Dust2").transform.parent = dust.transform;
-        Make<HighScreoScript>("HighScoreText");
+        Make<HighScoreScript>("HighScoreText");
         Make<GameOverScript>("GameOverText");
         Make<RatePage>("RatePage");
         Make<TriangleBurst>("TriangleBurst");

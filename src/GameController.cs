@@ -995,7 +995,7 @@ public class GameController : MonoBehaviour
                         {
                             yield return new WaitForSeconds(2f);
 
-                            HighScreoScript.ptr.HighScoreAppear();
+                            HighScoreScript.ptr.HighScoreAppear();
                             GooglePlay.ptr.UpdateLeaderboardMain();
 
                             yield return new WaitForSeconds(1f);
@@ -1096,7 +1096,7 @@ public class GameController : MonoBehaviour
                     {
                         yield return new WaitForSeconds(2f);
 
-                        HighScreoScript.ptr.HighScoreAppear();
+                        HighScoreScript.ptr.HighScoreAppear();
                         GooglePlay.ptr.UpdateLeaderboardMain();
 
                         yield return new WaitForSeconds(1f);

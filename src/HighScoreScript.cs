@@ -1,9 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class HighScreoScript : MonoBehaviour
+public class HighScoreScript : MonoBehaviour
 {
-    public static HighScreoScript ptr;
+    public static HighScoreScript ptr;
 
     void Awake()
     {

@@ -543,7 +543,7 @@ public class GameController : MonoBehaviour
     /// Returns 1 with odds 1/3 while difficulty is below benchmark and 2/3 once it is reached. It
     /// draws slot 0 of a shuffled table of three 0/1 values.
     /// </summary>
-    private int LikeliknessProcessor(int benchmark) //returns zero if unlikely; 1 if likely
+    private int LikelinessProcessor(int benchmark) //returns zero if unlikely; 1 if likely
     {
         int[] likelinessTable = new int[3] { 0, 0, 0 };
 
@@ -604,7 +604,7 @@ public class GameController : MonoBehaviour
         }
         else if (difficulty > 0)
         {
-            if (LikeliknessProcessor(spinPlatformDifficultyBenchmark) == 1)
+            if (LikelinessProcessor(spinPlatformDifficultyBenchmark) == 1)
             {
                 ret = true;
                 AudioManager.ptr.PlayPlatformSpinSound();
@@ -621,7 +621,7 @@ public class GameController : MonoBehaviour
 
         if (difficulty >= exchangePlatesStartDifficulty)
         {
-            if (LikeliknessProcessor(exchangePlatesDifficultyBenchmark) == 1)
+            if (LikelinessProcessor(exchangePlatesDifficultyBenchmark) == 1)
             {
                 StartCoroutine("ExchangePlatesRoutine");
                 ret = true;

@@ -214,24 +214,24 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void AdjustSequenceCount()
     {
-        int[] likelinessFour = new int[3];
+        int[] likelinessSix = new int[3];
 
         if (difficulty >= 2 && difficulty < 5)
         {
-            likelinessFour[0] = 0;
-            likelinessFour[1] = 0;
-            likelinessFour[2] = 1;
+            likelinessSix[0] = 0;
+            likelinessSix[1] = 0;
+            likelinessSix[2] = 1;
         }
         else if (difficulty >= 5)
         {
-            likelinessFour[0] = 0;
-            likelinessFour[1] = 1;
-            likelinessFour[2] = 1;
+            likelinessSix[0] = 0;
+            likelinessSix[1] = 1;
+            likelinessSix[2] = 1;
         }
 
-        shuffleArray(ref likelinessFour);
+        shuffleArray(ref likelinessSix);
 
-        if (likelinessFour[0] == 1)
+        if (likelinessSix[0] == 1)
         {
             //6 tile sequence
             currentSequenceCount = 6;

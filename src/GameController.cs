@@ -651,7 +651,7 @@ public class GameController : MonoBehaviour
         Vector3 tileOrgLoc = currentTiles[randomIndices[0]].transform.localPosition;
         Vector3 tileUpVec = new Vector3(tileOrgLoc.x, tileOrgLoc.y + plateRiseHeights[0], tileOrgLoc.z);
         dict["tile"] = currentTiles[randomIndices[0]];
-        dict["vec"] = (object)tileUpVec;
+        dict["vec"] = tileUpVec;
         dict["doDamp"] = false;
         StartCoroutine("Plate1Transition", dict);
         // One Hashtable is reused for each plate. The coroutine has read its values by its first
@@ -661,7 +661,7 @@ public class GameController : MonoBehaviour
         tileOrgLoc = currentTiles[randomIndices[1]].transform.localPosition;
         tileUpVec = new Vector3(tileOrgLoc.x, tileOrgLoc.y + plateRiseHeights[1], tileOrgLoc.z);
         dict["tile"] = currentTiles[randomIndices[1]];
-        dict["vec"] = (object)tileUpVec;
+        dict["vec"] = tileUpVec;
         dict["doDamp"] = false;
         StartCoroutine("Plate2Transition", dict);
         AudioManager.ptr.PlayTileRiseSound();
@@ -675,7 +675,7 @@ public class GameController : MonoBehaviour
             currentTiles[randomIndices[0]].transform.localPosition.y,
             currentTiles[randomIndices[1]].transform.localPosition.z);
         dict["tile"] = currentTiles[randomIndices[0]];
-        dict["vec"] = (object)horzMovVec;
+        dict["vec"] = horzMovVec;
         dict["doDamp"] = false;
         StartCoroutine("Plate1Transition", dict);
 
@@ -683,7 +683,7 @@ public class GameController : MonoBehaviour
             currentTiles[randomIndices[1]].transform.localPosition.y,
             tile1LocBackup.z);
         dict["tile"] = currentTiles[randomIndices[1]];
-        dict["vec"] = (object)horzMovVec;
+        dict["vec"] = horzMovVec;
         dict["doDamp"] = false;
         StartCoroutine("Plate2Transition", dict);
         AudioManager.ptr.PlayTileTraverseSound();
@@ -691,11 +691,11 @@ public class GameController : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
 
         dict["tile"] = currentTiles[randomIndices[0]];
-        dict["vec"] = (object)tile2Org;
+        dict["vec"] = tile2Org;
         dict["doDamp"] = false;
         StartCoroutine("Plate1Transition", dict);
         dict["tile"] = currentTiles[randomIndices[1]];
-        dict["vec"] = (object)tile1Org;
+        dict["vec"] = tile1Org;
         dict["doDamp"] = false;
         StartCoroutine("Plate2Transition", dict);
         AudioManager.ptr.PlayTileRiseSound();

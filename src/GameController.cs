@@ -138,8 +138,6 @@ public class GameController : MonoBehaviour
     /// </summary>
     private bool SequenceChecker()
     {
-        bool checkReturn = false;
-
         bool isCorrect = true;
 
         for (int i = 0; i < currentSequenceCount; i++)
@@ -165,16 +163,7 @@ public class GameController : MonoBehaviour
             isSixTileSequence = false;
         }
 
-        if (isCorrect)
-        {
-            checkReturn = true;
-        }
-        else
-        {
-            checkReturn = false;
-        }
-
-        return checkReturn;
+        return isCorrect;
     }
 
     /// <summary>
@@ -861,9 +850,7 @@ public class GameController : MonoBehaviour
                 AudioManager.ptr.PlayAudioForTile(currentTiles[i].tag);
                 yield return new WaitForSeconds(playbackGap[playbackGapIndex]);
             }
-            bool sixTilesExecuted = false;
-            sixTilesExecuted = SixTilesProcessor();
-            if (sixTilesExecuted)
+            if (SixTilesProcessor())
             {
                 challengesDonePerSequence += 1;
                 // Waits for the two extra tiles, each followed by one playback gap, before input
@@ -1042,9 +1029,7 @@ public class GameController : MonoBehaviour
 
                             if (gamesPlayedCount >= 5)
                             {
-                                int temp = ZPlayerPrefs.GetInt("FourTilesRatedOnce");
-
-                                if (temp == 0 && !ratePageShownInSession)
+                                if (ZPlayerPrefs.GetInt("FourTilesRatedOnce") == 0 && !ratePageShownInSession)
                                 {
                                     RatePage.ptr.gameObject.SetActive(true);
                                     ratePageShownInSession = true;
@@ -1140,9 +1125,7 @@ public class GameController : MonoBehaviour
 
                         if (gamesPlayedCount >= 5)
                         {
-                            int temp = ZPlayerPrefs.GetInt("FourTilesRatedOnce");
-
-                            if (temp == 0 && !ratePageShownInSession)
+                            if (ZPlayerPrefs.GetInt("FourTilesRatedOnce") == 0 && !ratePageShownInSession)
                             {
                                 RatePage.ptr.gameObject.SetActive(true);
                                 ratePageShownInSession = true;
